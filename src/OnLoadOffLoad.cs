@@ -10,6 +10,7 @@ using UnityEngine.SceneManagement;
 public class OnLoadOffLoad : MonoBehaviour {
 
 	public static bool BusIsOnStop;
+	public static int Counter;
 	public GameObject luggage;
 
 	private int levelNo;

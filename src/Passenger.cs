@@ -21,8 +21,8 @@ public class Passenger : MonoBehaviour {
 		{
 
 			// Boarding passengers walk only while the bus is within 25 units, under speed 2 and
-			// BusStop reports it stopped; leaving ones walk every frame.
-			if(Vector3.Distance (transform.position , RCCCarControllerV2.Instance.transform.position) < 25 && RCCCarControllerV2.Instance.speed < 2 && BusStop.BusIsOnStop)
+			// OnLoadOffLoad reports it stopped; leaving ones walk every frame.
+			if(Vector3.Distance (transform.position , RCCCarControllerV2.Instance.transform.position) < 25 && RCCCarControllerV2.Instance.speed < 2 && OnLoadOffLoad.BusIsOnStop)
 			{
 				print ("WALK");
 				WalkIn ();
@@ -59,7 +59,7 @@ public class Passenger : MonoBehaviour {
 
 		if (col.GetComponent<RCCCarControllerV2> () && GetComponent<Passenger>().In) {
 
-			BusStop.Counter++;
+			OnLoadOffLoad.Counter++;
 			Destroy (gameObject);
 
 		}
