@@ -20,9 +20,7 @@ public class LevelManager : MonoBehaviour {
 
 	void Awake(){
 
-		// With no saved volume this reads 0; the menu stores volume only when its settings panel
-		// closes.
-		Music.volume = PlayerPrefs.GetFloat ("Volume");
+		Music.volume = PlayerPrefs.GetFloat ("Volume" , 0.5f);
 
 		Cameramain = FindObjectOfType<Camera> ().gameObject;
 
@@ -142,6 +140,14 @@ public class LevelManager : MonoBehaviour {
 		}else if(PlayerPrefs.GetString ("Controls") == "Tilt") {
 			RCCCarControllerV2.Instance.gameObject.GetComponent<RCCCarControllerV2>().steeringWheelControl =false;
 			RCCCarControllerV2.Instance.gameObject.GetComponent<RCCCarControllerV2>().useAccelerometerForSteer = true;
+		}
+
+		// Automatic or Manual sets the bus's gearbox; an unset or unknown value leaves the bus's own.
+		if (PlayerPrefs.GetString ("Gearbox") == "Automatic") {
+			RCCCarControllerV2.Instance.gameObject.GetComponent<RCCCarControllerV2>().automaticGear = true;
+		}
+		else if(PlayerPrefs.GetString ("Gearbox") == "Manual") {
+			RCCCarControllerV2.Instance.gameObject.GetComponent<RCCCarControllerV2>().automaticGear = false;
 		}
 			
 		// Forced on for every level and control choice.
