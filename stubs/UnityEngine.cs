@@ -260,7 +260,8 @@ namespace UnityEngine {
 	/// </summary>
 	public static class Engine {
 		public static Dictionary<string, Action> scenes = new Dictionary<string, Action> ();
-		public static string scene, next;
+		public static string scene;
+		internal static string next;
 		public static List<GameObject> objects = new List<GameObject> ();
 		internal static List<(MonoBehaviour behaviour, string method, float time)> invokes = new List<(MonoBehaviour, string, float)> ();
 		internal static bool loading;
