@@ -49,7 +49,7 @@ public class OnLoadOffLoad : MonoBehaviour {
 			}
 			#endregion
 		} else {
-			{
+			if (col.GetComponent<RCCCarControllerV2> ()) {
 				RCCCarControllerV2.Instance.handbrakeInput = 1;
 				RCCCarControllerV2.Instance.Brake=true;
 				BusIsOnStop = true;

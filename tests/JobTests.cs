@@ -236,7 +236,16 @@ public class JobTests {
 	public void FinalStopCompletesTheLevel () {
 		Level (2);
 		var stop = Find<OnLoadOffLoad> ();
-		Run ("drive 36", "wait 4", "drive 36", "wait 8");
+		Run ("drive 36", "wait 4", "drive 36", "wait 3");
+		// Traffic entering the final stop leaves the bus alone.
+		var traffic = new GameObject ("Traffic");
+		traffic.AddComponent<Rigidbody> ();
+		traffic.AddComponent<BoxCollider> ().size = new Vector3 (3, 3, 3);
+		traffic.transform.position = stop.P1D.transform.position;
+		Run ("wait 1");
+		Assert.Equal (36, RCCCarControllerV2.Instance.speed);
+		Assert.False (OnLoadOffLoad.BusIsOnStop);
+		Run ("wait 4");
 		Assert.True (GameManagerScript.Instance.LevelCompletePanel.activeSelf);
 		Assert.False (stop.luggage.activeSelf);
 		Assert.True (RCCCarControllerV2.Instance.speed < 2);
