@@ -133,10 +133,9 @@ public class OnLoadOffLoad : MonoBehaviour {
 
 
 		if (StartingPoint) {
-			// Runs on any collider leaving, before the bus check.
-			P1S.GetComponent<BoxCollider> ().enabled = false;
 			 {
 				if (col.GetComponent<RCCCarControllerV2> ()) {
+					P1S.GetComponent<BoxCollider> ().enabled = false;
 				
 					{
 					

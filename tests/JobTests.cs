@@ -29,6 +29,15 @@ public class JobTests {
 		return UnityEngine.Object.FindObjectOfType<T> ();
 	}
 
+	/// <summary>A car of the traffic, not the bus, put on a stop.</summary>
+	static GameObject Traffic (GameObject stop) {
+		var traffic = new GameObject ("Traffic");
+		traffic.AddComponent<Rigidbody> ();
+		traffic.AddComponent<BoxCollider> ().size = new Vector3 (3, 3, 3);
+		traffic.transform.position = stop.transform.position;
+		return traffic;
+	}
+
 	static MainMenuScript Menu {
 		get { return Find<MainMenuScript> (); }
 	}
@@ -176,6 +185,10 @@ public class JobTests {
 	public void BoardingStopHaltsTheBusThenLetsItGo () {
 		Level (2);
 		var stop = Find<OnLoadOffLoad> ();
+		// Traffic passing through the boarding stop before the bus leaves it working.
+		var traffic = Traffic (stop.gameObject);
+		Run ("wait 0.1");
+		traffic.transform.position = new Vector3 (0, 0, -100);
 		Run ("drive 36", "wait 4");
 		Assert.Equal (0, RCCCarControllerV2.Instance.speed);
 		Assert.False (RCCCarControllerV2.Instance.Brake);
@@ -238,10 +251,7 @@ public class JobTests {
 		var stop = Find<OnLoadOffLoad> ();
 		Run ("drive 36", "wait 4", "drive 36", "wait 3");
 		// Traffic entering the final stop leaves the bus alone.
-		var traffic = new GameObject ("Traffic");
-		traffic.AddComponent<Rigidbody> ();
-		traffic.AddComponent<BoxCollider> ().size = new Vector3 (3, 3, 3);
-		traffic.transform.position = stop.P1D.transform.position;
+		Traffic (stop.P1D);
 		Run ("wait 1");
 		Assert.Equal (36, RCCCarControllerV2.Instance.speed);
 		Assert.False (OnLoadOffLoad.BusIsOnStop);
