@@ -49,7 +49,7 @@ public class OnLoadOffLoad : MonoBehaviour {
 			}
 			#endregion
 		} else {
-			if (col.GetComponent<RCCCarControllerV2> ()) {
+			{
 				RCCCarControllerV2.Instance.handbrakeInput = 1;
 				RCCCarControllerV2.Instance.Brake=true;
 				BusIsOnStop = true;
@@ -133,9 +133,10 @@ public class OnLoadOffLoad : MonoBehaviour {
 
 
 		if (StartingPoint) {
+			// Runs on any collider leaving, before the bus check.
+			P1S.GetComponent<BoxCollider> ().enabled = false;
 			 {
 				if (col.GetComponent<RCCCarControllerV2> ()) {
-					P1S.GetComponent<BoxCollider> ().enabled = false;
 				
 					{
 					

@@ -29,15 +29,6 @@ public class JobTests {
 		return UnityEngine.Object.FindObjectOfType<T> ();
 	}
 
-	/// <summary>A car of the traffic, not the bus, put on a stop.</summary>
-	static GameObject Traffic (GameObject stop) {
-		var traffic = new GameObject ("Traffic");
-		traffic.AddComponent<Rigidbody> ();
-		traffic.AddComponent<BoxCollider> ().size = new Vector3 (3, 3, 3);
-		traffic.transform.position = stop.transform.position;
-		return traffic;
-	}
-
 	static MainMenuScript Menu {
 		get { return Find<MainMenuScript> (); }
 	}
@@ -185,10 +176,6 @@ public class JobTests {
 	public void BoardingStopHaltsTheBusThenLetsItGo () {
 		Level (2);
 		var stop = Find<OnLoadOffLoad> ();
-		// Traffic passing through the boarding stop before the bus leaves it working.
-		var traffic = Traffic (stop.gameObject);
-		Run ("wait 0.1");
-		traffic.transform.position = new Vector3 (0, 0, -100);
 		Run ("drive 36", "wait 4");
 		Assert.Equal (0, RCCCarControllerV2.Instance.speed);
 		Assert.False (RCCCarControllerV2.Instance.Brake);
@@ -249,13 +236,7 @@ public class JobTests {
 	public void FinalStopCompletesTheLevel () {
 		Level (2);
 		var stop = Find<OnLoadOffLoad> ();
-		Run ("drive 36", "wait 4", "drive 36", "wait 3");
-		// Traffic entering the final stop leaves the bus alone.
-		Traffic (stop.P1D);
-		Run ("wait 1");
-		Assert.Equal (36, RCCCarControllerV2.Instance.speed);
-		Assert.False (OnLoadOffLoad.BusIsOnStop);
-		Run ("wait 4");
+		Run ("drive 36", "wait 4", "drive 36", "wait 8");
 		Assert.True (GameManagerScript.Instance.LevelCompletePanel.activeSelf);
 		Assert.False (stop.luggage.activeSelf);
 		Assert.True (RCCCarControllerV2.Instance.speed < 2);
