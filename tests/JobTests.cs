@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// The jobs of ../shared/JOBS.md, played through the example's scenes and commands; one class, so the tests run one at a time.
+// The game's jobs, played through the example's scenes and commands; one class, so the tests run one at a time.
 public class JobTests {
 
 	public JobTests () {
