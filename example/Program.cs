@@ -51,11 +51,10 @@ public static class Program {
 
 	/// <summary>The scene, its active panels, the toggles that are on, the active slider, the Timer and the bus.</summary>
 	static string Screen () {
-		var active = Engine.Active ();
 		var slider = UnityEngine.Object.FindObjectOfType<Slider> ();
 		var timer = UnityEngine.Object.FindObjectOfType<Text> ();
 		var bus = UnityEngine.Object.FindObjectOfType<RCCCarControllerV2> ();
-		return "[" + Engine.scene + "] panels: " + string.Join (", ", active.Where (o => o.name.EndsWith ("Panel")).Select (o => o.name))
+		return "[" + Engine.scene + "] panels: " + string.Join (", ", Engine.Active ().Where (o => o.name.EndsWith ("Panel")).Select (o => o.name))
 			+ " | on: " + string.Join (", ", Engine.objects.Select (o => o.GetComponent<Toggle> ()).Where (t => t && t.isOn).Select (t => t.name))
 			+ (slider ? string.Format (CultureInfo.InvariantCulture, " | slider {0:0.00}", slider.value) : "")
 			+ (timer ? " | time " + timer.text : "")
