@@ -55,8 +55,6 @@ namespace UnityEngine {
 
 		public static void Destroy (GameObject obj) {
 			Engine.objects.Remove (obj);
-			foreach (var child in obj.transform.children)
-				Destroy (child.gameObject);
 		}
 	}
 
@@ -86,7 +84,7 @@ namespace UnityEngine {
 
 		public void SetActive (bool value) {
 			activeSelf = value;
-			if (value && !Engine.loading)
+			if (value)
 				Engine.Wake ();
 		}
 
@@ -264,7 +262,6 @@ namespace UnityEngine {
 		internal static string next;
 		public static List<GameObject> objects = new List<GameObject> ();
 		internal static List<(MonoBehaviour behaviour, string method, float time)> invokes = new List<(MonoBehaviour, string, float)> ();
-		internal static bool loading;
 		static HashSet<(BoxCollider, BoxCollider)> touching = new HashSet<(BoxCollider, BoxCollider)> ();
 
 		public static List<GameObject> Active () {
@@ -282,9 +279,7 @@ namespace UnityEngine {
 			touching.Clear ();
 			scene = name;
 			next = null;
-			loading = true;
 			scenes [name] ();
-			loading = false;
 			Wake ();
 		}
 
